@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DestroyGameObject : MonoBehaviour {
+
+	void OnBecameInvisible(){
+
+		Destroy(gameObject);
+
+		}
+
+
+}
