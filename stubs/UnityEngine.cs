@@ -75,18 +75,9 @@ namespace UnityEngine {
 			return component;
 		}
 
-		// Calls the method of that name on each script of the object that has one, the value converted to its parameter.
 		public void SendMessage (string methodName, object value = null) {
 
-			foreach (MonoBehaviour script in components.OfType<MonoBehaviour> ().ToList ()) {
-
-				MethodInfo method = script.GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (method == null) continue;
-				ParameterInfo[] parameters = method.GetParameters ();
-				object argument = value is IConvertible && parameters.Length > 0 && parameters [0].ParameterType.IsPrimitive
-					? Convert.ChangeType (value, parameters [0].ParameterType) : value;
-				method.Invoke (script, parameters.Length == 0 ? null : new[] { argument });
-			}
+			foreach (MonoBehaviour script in components.OfType<MonoBehaviour> ().ToList ()) script.Run (methodName, value);
 		}
 	}
 
@@ -137,6 +128,17 @@ namespace UnityEngine {
 		}
 
 		public static void print (object message) { Debug.Log (message); }
+
+		// Calls the script's method of that name, private ones too, where it has one, the value converted to its parameter.
+		internal void Run (string methodName, object value = null) {
+
+			MethodInfo method = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (method == null) return;
+			ParameterInfo[] parameters = method.GetParameters ();
+			object argument = value is IConvertible && parameters.Length > 0 && parameters [0].ParameterType.IsPrimitive
+				? Convert.ChangeType (value, parameters [0].ParameterType) : value;
+			method.Invoke (this, parameters.Length == 0 ? null : new[] { argument });
+		}
 	}
 
 	public class Texture : Object { }
@@ -257,8 +259,6 @@ namespace UnityEngine {
 		public static Vector3 operator + (Vector3 a, Vector3 b) => new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator - (Vector3 a, Vector3 b) => new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator * (Vector3 a, float d) => new Vector3 (a.x * d, a.y * d, a.z * d);
-
-		public override string ToString () => $"({x:0.##}, {y:0.##}, {z:0.##})";
 	}
 
 	public struct Quaternion {
@@ -402,18 +402,18 @@ namespace UnityEngine {
 			foreach (MonoBehaviour script in Components<MonoBehaviour> ().Where (s => !s.started)) {
 
 				script.started = true;
-				Run (script, "Start");
+				script.Run ("Start");
 			}
 
 			Physics2D ();
 
 			foreach (MonoBehaviour script in Components<MonoBehaviour> ().Where (s => s.started))
-				if (script.gameObject.activeInHierarchy) Run (script, "Update");
+				if (script.gameObject.activeInHierarchy) script.Run ("Update");
 
 			foreach (Call call in invokes.Where (c => c.due <= Time.time).ToList ()) {
 
 				if (call.repeat > 0f) call.due += call.repeat; else invokes.Remove (call);
-				Run (call.script, call.method);
+				call.script.Run (call.method);
 			}
 
 			foreach (var destroy in destroys.Where (d => d.due <= Time.time).ToList ()) {
@@ -439,12 +439,6 @@ namespace UnityEngine {
 
 			Input.EndFrame ();
 			if (Application.pendingLevel != null) Load (Application.pendingLevel);
-		}
-
-		// Calls one script's own method by name, private ones too.
-		static void Run (MonoBehaviour script, string method) {
-
-			script.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (script, null);
 		}
 
 		// Gravity, rigidbodies resting on non-trigger colliders, and the events of the pairs that start to touch.
