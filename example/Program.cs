@@ -50,11 +50,11 @@ public static class Program {
 		Engine.Frame ();
 	}
 
-	// The mouse goes down over the button for one frame and up the next.
+	// The mouse goes down over the button for one frame and up the next; one more frame shows what it did.
 	public static bool Tap (string name) {
 
 		GameObject button = GameObject.Find (name);
-		if (button == null || Camera.main == null) return false;
+		if (button == null) return false;
 
 		Vector3 point = Camera.main.WorldToScreenPoint (button.transform.position);
 		if (point.x < 0 || point.y < 0 || point.x > Screen.width || point.y > Screen.height) return false;
@@ -63,14 +63,15 @@ public static class Program {
 		Press (KeyCode.Mouse0);
 		Input.Release (KeyCode.Mouse0);
 		Engine.Frame ();
+		Engine.Frame ();
 		return true;
 	}
 
 	public static string Hud () {
 
 		string line = "level " + Application.loadedLevelName;
-		InGameUI ui = InGameUI.staticInstance;
-		if (GameObject.Find ("InGameUI") == null) return line;
+		InGameUI ui = GameObject.Find ("InGameUI")?.GetComponent<InGameUI> ();
+		if (ui == null) return line;
 
 		if (ui.inGameCoinsDisplay.activeInHierarchy)
 			line += $" | coins {ui.coinsCountText.text} kunai {ui.kunaiCountText.text} shuriken {ui.shurikenCountText.text} streak {ui.InGameKillsTxt.text} health {PlayerController.playerHealthCount}";

@@ -122,6 +122,7 @@ public class GameTests {
 		Program.Play (0.1f);
 		Assert.Equal (70f, playerHealthCount);
 		Assert.Equal (0, ui.InGameKills);
+		Assert.InRange (ui.healthScaler.localScale.x, 0.7f, 0.99f);
 		Assert.True (ui.blood.GetComponent<Renderer> ().material.color.a > 0f);
 		Assert.NotEqual (0f, Camera.main.transform.position.x);
 
@@ -141,7 +142,8 @@ public class GameTests {
 		Place (Controller.pickUps [0], -6, -2.5f);
 		Place (Controller.pickUps [1], -6, -2.5f);
 		Program.Play (0.1f);
-		Assert.Equal (new[] { 1, 2, 5 }, new[] { InGameUI.staticInstance.coins, Player.numberOfKunai, Player.numberOfShuriken });
+		InGameUI ui = InGameUI.staticInstance;
+		Assert.Equal (new[] { "1", "2", "5" }, new[] { ui.coinsCountText.text, ui.kunaiCountText.text, ui.shurikenCountText.text });
 	}
 
 	static void EndGame (InGameUI ui) {
