@@ -41,7 +41,7 @@ public static class Program {
 
 	public static void Play (float seconds) {
 
-		for (int i = 0; i < Math.Round (seconds * 60); i++) Engine.Frame ();
+		for (int i = (int)Math.Round (seconds * 60); i > 0; i--) Engine.Frame ();
 	}
 
 	public static void Press (KeyCode key) {

@@ -427,11 +427,11 @@ namespace UnityEngine {
 			}
 
 			Camera camera = Camera.main;
+			Box view = camera == null ? new Box () : new Box (camera.transform.position, new Vector3 (2 * camera.orthographicSize * camera.aspect, 2 * camera.orthographicSize, 0));
 			foreach (Renderer renderer in Components<Renderer> ()) {
 
 				bool wasVisible = renderer.isVisible;
-				renderer.isVisible = camera != null && Touch (new Box (renderer.transform.position, renderer.transform.localScale),
-					new Box (camera.transform.position, new Vector3 (2 * camera.orthographicSize * camera.aspect, 2 * camera.orthographicSize, 0)), 0f);
+				renderer.isVisible = camera != null && Touch (new Box (renderer.transform.position, renderer.transform.localScale), view, 0f);
 				if (wasVisible && !renderer.isVisible) renderer.gameObject.SendMessage ("OnBecameInvisible");
 			}
 
@@ -449,8 +449,9 @@ namespace UnityEngine {
 				body.velocity.y -= gravity * Time.deltaTime;
 				body.transform.position += body.velocity * Time.deltaTime;
 				Collider own = body.collider;
+				if (own == null) continue;
 
-				foreach (Collider other in colliders.Where (c => own != null && c != own && !c.isTrigger)) {
+				foreach (Collider other in colliders.Where (c => c != own && !c.isTrigger)) {
 
 					Box a = BoxOf (own), b = BoxOf (other);
 					if (body.velocity.y <= 0f && body.transform.position.y > b.top && Touch (a, b, -0.001f)) {

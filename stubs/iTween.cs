@@ -10,7 +10,7 @@ public class iTween : MonoBehaviour {
 
 	Hashtable args;
 	System.Action<float> step;
-	float elapsed;
+	float elapsed, delay, time;
 
 	public static Hashtable Hash (params object[] args) {
 
@@ -79,6 +79,8 @@ public class iTween : MonoBehaviour {
 		iTween tween = target.AddComponent<iTween> ();
 		tween.args = args;
 		tween.step = step;
+		tween.delay = args ["delay"] == null ? 0f : System.Convert.ToSingle (args ["delay"]);
+		tween.time = args ["time"] == null ? 1f : System.Convert.ToSingle (args ["time"]);
 	}
 
 	static void Callback (GameObject target, Hashtable args, string name, object value = null) {
@@ -89,8 +91,6 @@ public class iTween : MonoBehaviour {
 	void Update () {
 
 		elapsed += Time.deltaTime;
-		float delay = args ["delay"] == null ? 0f : System.Convert.ToSingle (args ["delay"]);
-		float time = args ["time"] == null ? 1f : System.Convert.ToSingle (args ["time"]);
 		if (elapsed < delay) return;
 
 		float p = System.Math.Min ((elapsed - delay) / time, 1f);
