@@ -383,8 +383,6 @@ public class InGameUI : MonoBehaviour {
 
 					case "SwordBtn":
 
-						isSwordAttack = true;
-
 						break;
 
 

@@ -78,6 +78,7 @@ public class PlayerController : MonoBehaviour {
 
 			presentPlayerState = playerStates.attack1;
 			canShoot = true;
+			textureSlideCounter = 0;
 			InGameUiChild.isSwordAttack = false;
 		}
 
@@ -86,6 +87,7 @@ public class PlayerController : MonoBehaviour {
 			presentPlayerState = playerStates.attack2;
 
 			canShoot1 = true;
+			textureSlideCounter = 0;
 			InGameUiChild.isShurikenAttack = false;
 
 		
@@ -97,6 +99,7 @@ public class PlayerController : MonoBehaviour {
 			presentPlayerState = playerStates.attack3;
 
 			canShoot2 = true;
+			textureSlideCounter = 0;
 			InGameUiChild.isKunaiAttack = false;
 		}
 

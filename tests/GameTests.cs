@@ -30,8 +30,7 @@ public class GameTests {
 
 		Screen.width = width;
 		Screen.height = height;
-		Program.Load ();
-		Program.Play (0.1f);
+		Begin ();
 		InGameUI ui = InGameUI.staticInstance;
 
 		Assert.Equal (size, Camera.main.orthographicSize);
@@ -46,8 +45,7 @@ public class GameTests {
 	[Fact]
 	public void TheWorldSpawnsAndRunsAtTheGameTimeScale () {
 
-		Program.Load ();
-		Program.Play (0.1f);
+		Begin ();
 		Enemy first = Object.FindObjectsOfType<Enemy> ().Single ();
 		Texture texture = first.thisMaterial.mainTexture;
 		float x = first.transform.position.x;
@@ -105,6 +103,7 @@ public class GameTests {
 		player.numberOfShuriken = player.numberOfKunai = 1;
 		GameObject enemy = Place (Controller.Enemies [0], 0, -2.5f);
 		Program.Press (key);
+		Assert.Same (player.attackTexture [0], player.playerMaterial.mainTexture);
 		Program.Play (0.4f);
 		InGameUI ui = InGameUI.staticInstance;
 		Assert.Equal (1, player.numberOfShuriken + player.numberOfKunai);
@@ -201,6 +200,7 @@ public class GameTests {
 		Program.Tap ("SwordBtn");
 		Assert.Equal (playerStates.attack1, presentPlayerState);
 		Program.Play (0.2f);
+		Assert.Equal (playerStates.run, presentPlayerState);
 		Assert.False (enemy.activeInHierarchy);
 		Assert.Equal (100f, playerHealthCount);
 		Assert.Equal (1, InGameUI.staticInstance.kills);
