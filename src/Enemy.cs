@@ -18,10 +18,10 @@ public class Enemy : MonoBehaviour {
 		thisMaterial = GetComponent<Renderer>().material;
 		presentEnemyState = enemyStates.run;
 
-		int tempVar = Random.Range (3, 7);
+		int speed = Random.Range (3, 7);
 
-		GetComponent<VerticalMovement> ().speed = tempVar;
-		runAnimationSpeed = tempVar * 2;
+		GetComponent<VerticalMovement> ().speed = speed;
+		runAnimationSpeed = speed * 2;
 
 	}
 	
